@@ -100,6 +100,7 @@ namespace GALREVAN.Dictionary.Currencies.Client
             // Only one auth scheme is used, in priority order: APIKey, then BasicAuthKey, then
             // PublicKey as a Bearer token. With none set, no Authorization header is sent.
             Client.DefaultRequestHeaders.Remove("Authorization");
+            Client.DefaultRequestHeaders.Remove("X-PublicKey");
             if (!string.IsNullOrEmpty(settings.APIKey))
             {
                 Client.DefaultRequestHeaders.Add("Authorization", settings.APIKey ?? "");
@@ -110,7 +111,6 @@ namespace GALREVAN.Dictionary.Currencies.Client
             }
             else if (!string.IsNullOrEmpty(settings.PublicKey))
             {
-                Client.DefaultRequestHeaders.Remove("X-PublicKey");
                 Client.DefaultRequestHeaders.Add("X-PublicKey", settings.PublicKey);
                 Client.DefaultRequestHeaders.Add("Authorization", "Bearer " + settings.PublicKey);
             }

@@ -51,11 +51,16 @@ namespace GALREVAN.Dictionary.Currencies.Client.Tests
             Assert.Equal("Bearer PublicKey-value", Authorization("PublicKey"));
             Assert.Null(Authorization());
 
-            var client = new ProbeClient(Configuration(new() { [$"{Tenant}:PublicKey"] = "key" }));
+            var client = new ProbeClient(Configuration(new()
+            {
+                [$"{Tenant}:PublicKey"] = "key",
+                [$"{Guid.Empty}:APIKey"] = "api"
+            }));
             client.Headers(Tenant);
             var headers = client.Headers(Tenant);
             Assert.Equal(new[] { "key" }, headers.GetValues("X-PublicKey"));
             Assert.Equal(new[] { Tenant.ToString() }, headers.GetValues("X-ApplicationId"));
+            Assert.False(client.Headers(Guid.Empty).Contains("X-PublicKey"));
         }
 
         [Fact]
