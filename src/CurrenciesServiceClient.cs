@@ -27,7 +27,7 @@ namespace GALREVAN.Dictionary.Currencies.Client
         public async Task<ResponsePagination<CurrencyResponseModel>?> GetCurrencies(Guid applicationId,
             [FromQuery] int page = 1, [FromQuery] int size = 20)
         {
-            var url = BuildUrl(applicationId, baseUrl ?? "");
+            var url = BuildUrl(applicationId, baseUrl);
             // The page and size values are appended unencoded and unvalidated, so the service
             // decides what happens on zero or negative values.
             url += $"?page={page}&size={size}";
@@ -103,11 +103,11 @@ namespace GALREVAN.Dictionary.Currencies.Client
             Client.DefaultRequestHeaders.Remove("X-PublicKey");
             if (!string.IsNullOrEmpty(settings.APIKey))
             {
-                Client.DefaultRequestHeaders.Add("Authorization", settings.APIKey ?? "");
+                Client.DefaultRequestHeaders.Add("Authorization", settings.APIKey);
             }
             else if (!string.IsNullOrEmpty(settings.BasicAuthKey))
             {
-                Client.DefaultRequestHeaders.Add("Authorization", settings.BasicAuthKey ?? "");
+                Client.DefaultRequestHeaders.Add("Authorization", settings.BasicAuthKey);
             }
             else if (!string.IsNullOrEmpty(settings.PublicKey))
             {
